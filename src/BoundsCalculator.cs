@@ -8,15 +8,17 @@ public class BoundsCalculator : MonoBehaviour {
 		// Averages renderer centres, then grows a zero-size box around each child's bounds to get
 		// the total width.
 		Vector3 centerOfBounds = new Vector3(0, 0, 0);
+		int renderers = 0;
 		
 		foreach (Transform child in transform) {
 			if (child.gameObject.renderer != null) {
 				centerOfBounds += child.gameObject.renderer.bounds.center;
+				renderers++;
 			}
 		}
 		
-		// Divides by every child, renderer or not, and a parent with no children divides by zero.
-		centerOfBounds /= transform.childCount; // center of the bounds is the average of the positions of all chidren
+		// A parent with no renderer children divides by zero.
+		centerOfBounds /= renderers; // center of the bounds is the average of the positions of all chidren with a renderer
 		
 		
 		// Now we have the center, calculate the bounds by encapsulating each child's bounds

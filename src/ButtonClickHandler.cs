@@ -21,19 +21,20 @@ public class ButtonClickHandler : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Click handlers with no body.
+	/// Click handlers, passed on to the character handler; the dev button turns GodMode on and off.
 	/// </summary>
 	public void StartButtonClicked(){
-
+		ch.startButtonPressed();
 	}
 
 	public void HighScoresButtonClicked(){
-
+		ch.HighscoresButtonClicked();
 
 	}
 
 	public void DevButtonClicked(){
-
+		devToolsOn = !devToolsOn;
+		ch.ninja.GodMode = devToolsOn;
 
 	}
 }

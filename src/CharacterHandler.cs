@@ -389,6 +389,7 @@ public class CharacterHandler : MonoBehaviour {
 	}
 
 	public void killedEnemy(Vector3 spawnBloodAt) {
+		Instantiate(bloodPrefab, spawnBloodAt, Quaternion.identity);
 	}
 
 	public void RetryButtonClicked () {

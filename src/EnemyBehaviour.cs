@@ -37,7 +37,7 @@ public class EnemyBehaviour : MonoBehaviour {
 		if(walkForward) {
 			// Only horizontal velocity is replaced; vertical velocity is kept, so falling still
 			// works.
-			rigidbody2D.velocity = new Vector2(-5f, rigidbody2D.velocity.y);
+			rigidbody2D.velocity = new Vector2(speedX, rigidbody2D.velocity.y);
 		}
 	
 	}
