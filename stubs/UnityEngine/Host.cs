@@ -32,6 +32,7 @@ namespace UnityEngine {
 			Input.pressed.Clear();
 			Debug.logged.Clear();
 			Time.time = 0;
+			Random.seed = 0;
 			PlayerPrefs.file = null;
 			Application.platform = RuntimePlatform.LinuxPlayer;
 			UICamera.hoveredObject = null;
