@@ -18,7 +18,6 @@ namespace UnityEngine {
 
 		// The file that Save writes, named by the host; setting it reads back what was saved there.
 		public static string file {
-			get => path;
 			set {
 				path = value;
 				values.Clear();
