@@ -111,16 +111,15 @@ public static class Program {
 
 		GameObject spawned = Make("SpawnedObjects", null, 0, 0);
 		foreach (GameObject prefab in new[] { block, rock, enemies, monsters }) Pool(spawned, prefab);
-		Make("GroundSpawner", null, 0, -1).AddComponent<GroundSpawner>();
-		Make("Spawner", null, 60, 0).AddComponent<Spawner>().poolNames = new[] { "rock", "enemies", "monsters" };
 
 		GameObject character = Make("Character", null, 0, 0);
 		ch = character.AddComponent<CharacterHandler>();
 		ninja.characterHandler = ch;
 		ch.ninja = ninja;
 		ch.bloodPrefab = blood.transform;
-		ch.gp = GameObject.Find("GroundSpawner").GetComponent<GroundSpawner>();
-		ch.obstacleSpawner = GameObject.Find("Spawner").GetComponent<Spawner>();
+		ch.gp = Make("GroundSpawner", null, 0, -1).AddComponent<GroundSpawner>();
+		ch.obstacleSpawner = Make("Spawner", null, 60, 0).AddComponent<Spawner>();
+		ch.obstacleSpawner.poolNames = new[] { "rock", "enemies", "monsters" };
 		ch.adManager = Make("AdManager", null, 0, 0).AddComponent<AdManager>();
 		GameObject ui = Make("UI", null, 0, 0);
 		ch.startWindow = Make("StartWindow", ui, 0, 0);
