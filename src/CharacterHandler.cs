@@ -90,8 +90,8 @@ public class CharacterHandler : MonoBehaviour {
 		hasAskedToLoginBefore = PlayerPrefs.GetInt ("hasAskedToLoginBefore", 0);
 
 
-		totalDeaths = PlayerPrefs.GetInt ("totalDeaths", 0);
-		bestScore = PlayerPrefs.GetInt ("bestScore", 0);
+		totalDeaths = PlayerPrefs.GetInt (GlobalStates.totalDeathsString, 0);
+		bestScore = PlayerPrefs.GetInt (GlobalStates.bestScoreString, 0);
 
 
 		setupGameServices ();
@@ -241,7 +241,7 @@ public class CharacterHandler : MonoBehaviour {
 			GameObject destroyMePLS = child.gameObject;
 
 			// Ground pieces are kept so the hero still stands while the ending window shows.
-			if (destroyMePLS.name != "groundBlock_clone" && SmartPool.GetPoolByItem(destroyMePLS))
+			if (destroyMePLS.name != GlobalStates.groundBlock_clone && SmartPool.GetPoolByItem(destroyMePLS))
 				SmartPool.Despawn(destroyMePLS);
 			else
 			{
