@@ -327,13 +327,12 @@ public class CharacterHandler : MonoBehaviour {
 	}
 	
 	private void updateScore() {
-		string text = score.ToString () + mString;
-		scoreTopRightLabel.text = text;
+		scoreTopRightLabel.text = score.ToString () + mString;
 	}
 
 	private void updateHighscore (){
 		if (PlayGameServices.isSignedIn()) 
-			PlayGameServices.submitScore(GlobalStates.leaderBoardsID, (long)bestScore);
+			PlayGameServices.submitScore(GlobalStates.leaderBoardsID, bestScore);
 		
 	}
 	
