@@ -49,7 +49,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J1_TheStartButtonStartsARun () {
+	public void TheStartButtonStartsARun () {
 		Build();
 		Do("start");
 		Assert.Equal(State.Running, hero.currentState);
@@ -64,7 +64,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J2_JumpThenDoubleJumpThenLand () {
+	public void JumpThenDoubleJumpThenLand () {
 		Build();
 		Do("start");
 		Step(5);
@@ -101,7 +101,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J3_AttackOnTheGroundUntilItsClipEndsAndDiveInTheAir () {
+	public void AttackOnTheGroundUntilItsClipEndsAndDiveInTheAir () {
 		Build();
 		Do("start");
 		Step(5);
@@ -142,7 +142,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J4_AnAttackKillsAnEnemyThatEntersTheDetector () {
+	public void AnAttackKillsAnEnemyThatEntersTheDetector () {
 		Build();
 		Do("start");
 		Step(5);
@@ -191,7 +191,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J5_AnObstacleKillsTheHero () {
+	public void AnObstacleKillsTheHero () {
 		Build();
 		Do("start");
 		Step(60);
@@ -239,7 +239,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J6_RetryStartsANewRunKeepingTheGround () {
+	public void RetryStartsANewRunKeepingTheGround () {
 		Build();
 		Do("start");
 		Step(100);
@@ -262,7 +262,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J7_AfterFifteenDeathsBannersLockedRetryAndAnInterstitialOnceLoaded () {
+	public void AfterFifteenDeathsBannersLockedRetryAndAnInterstitialOnceLoaded () {
 		PlayerPrefs.SetInt("totalDeaths", 14);
 		Build();
 		Do("start");
@@ -286,7 +286,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J8_BestScoreAndDeathsSurviveARestart () {
+	public void BestScoreAndDeathsSurviveARestart () {
 		string file = Path.GetTempFileName();
 		PlayerPrefs.file = file;
 		Build();
@@ -304,7 +304,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J9_SignInIsAskedForOnceThenOnlySilently () {
+	public void SignInIsAskedForOnceThenOnlySilently () {
 		string[] silent = { "PlayGames: silent sign-in failed" }, asked = { silent[0], "PlayGames: sign-in failed" };
 		Build();
 		Assert.Equal(asked, Debug.logged.Where(l => l.StartsWith("PlayGames")));
@@ -319,7 +319,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J9_ANewBestIsSubmittedAndUnlocksItsAchievementsOnlyWhenSignedIn () {
+	public void ANewBestIsSubmittedAndUnlocksItsAchievementsOnlyWhenSignedIn () {
 		foreach (bool signedIn in new[] { true, false }) {
 			Host.Reset();
 			PlayGameServices.hasAccount = signedIn;
@@ -349,7 +349,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J10_ButtonsShowPlayGamesOrAskToSignInAndEscapeQuits () {
+	public void ButtonsShowPlayGamesOrAskToSignInAndEscapeQuits () {
 		Build();
 		Do("achievements");
 		Do("highscores");
@@ -375,7 +375,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J11_TheCameraFollowsTwelveUnitsAheadAtItsHeight () {
+	public void TheCameraFollowsTwelveUnitsAheadAtItsHeight () {
 		Build();
 		Transform cam = Camera.main.transform;
 		float height = cam.position.y;
@@ -388,7 +388,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J12_GroundAndObstaclesAreLaidAheadAndCleanedBehind () {
+	public void GroundAndObstaclesAreLaidAheadAndCleanedBehind () {
 		Build();
 		Do("start");
 		Step(100);
@@ -413,7 +413,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J13_TouchesAttackOrJumpOnlyInARunAndNotOnAWindow () {
+	public void TouchesAttackOrJumpOnlyInARunAndNotOnAWindow () {
 		Build();
 		Touch(100);
 		Assert.Equal(State.Idle, hero.currentState);
@@ -431,7 +431,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J14_AClickedRockGoesBackToItsPool () {
+	public void AClickedRockGoesBackToItsPool () {
 		Build();
 		GameObject rock = SmartPool.Spawn("rock");
 		Do("click rock_clone");
@@ -440,7 +440,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J15_PastTheFinishTheEndingKeepsOnlyTheGround () {
+	public void PastTheFinishTheEndingKeepsOnlyTheGround () {
 		Build();
 		Do("start");
 		Step(5);
@@ -457,7 +457,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J16_GodModeDespawnsPooledObstaclesAndKeepsTheHeroAlive () {
+	public void GodModeDespawnsPooledObstaclesAndKeepsTheHeroAlive () {
 		Build();
 		Do("start");
 		Step(5);
@@ -476,7 +476,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J17_EnemiesWalkAtTheirSpeedAndComeBackAliveAtTheirStart () {
+	public void EnemiesWalkAtTheirSpeedAndComeBackAliveAtTheirStart () {
 		Build();
 		GameObject group = SmartPool.Spawn("enemies");
 		group.transform.position = new Vector3(30, 20, 0);
