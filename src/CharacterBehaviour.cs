@@ -346,6 +346,7 @@ public class CharacterBehaviour : StateMachineBehaviourEx {
 	}
 	
 	public void dash() {
+		if (currentState.Equals(PlayerState.Dead)) return;
 		// Repeated attack taps while attacking are ignored, so the animation is not restarted.
 		if (currentState.Equals(PlayerState.Dashing)) return;
 

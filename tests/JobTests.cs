@@ -207,6 +207,8 @@ public class JobTests {
 		Assert.Equal(1, Logged("GA: Deaths 1"));
 		Touch(100);
 		Assert.Equal(State.Dead, hero.currentState);
+		hero.dash();
+		Assert.Equal(State.Dead, hero.currentState);
 	}
 
 	[Fact]
