@@ -302,6 +302,8 @@ public class CharacterHandler : MonoBehaviour {
 		backgroundMusic.volume = 0.8f;
 		ninja.currentState = CharacterBehaviour.PlayerState.Running;
 		startWindow.SetActive(false);
+		startingX = activeCharacter.transform.position.x;
+		score = 0;
 		noInput = false;
 	}
 

@@ -51,6 +51,9 @@ public class JobTests {
 	[Fact]
 	public void TheStartButtonStartsARun () {
 		Build();
+		// The run counts from where the hero stands, not from x = 0.
+		hero.transform.position = new Vector3(20, 0.5f, 0);
+		Step(1);
 		Do("start");
 		Assert.Equal(State.Running, hero.currentState);
 		Assert.False(ch.startWindow.activeSelf);
