@@ -205,6 +205,7 @@ public class CharacterHandler : MonoBehaviour {
 			Application.Quit(); 
 		}
 
+		if (noInput) return;
 		if (Input.GetKeyDown("left")) {
 
 			ninja.dash();
