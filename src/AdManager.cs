@@ -15,6 +15,10 @@ public class AdManager : MonoBehaviour {
 	void Start () {
 		AdMob.interstitialReceivedAdEvent += interstitialReceivedAdEvent;
 	}
+
+	void OnDestroy () {
+		AdMob.interstitialReceivedAdEvent -= interstitialReceivedAdEvent;
+	}
 	
 	// Update is called once per frame
 	void Update () {

@@ -117,6 +117,11 @@ public class CharacterHandler : MonoBehaviour {
 	}
 
 
+	void OnDestroy () {
+		GPGManager.authenticationSucceededEvent -= loginSuccess;
+		GPGManager.authenticationFailedEvent -= loginFail;
+	}
+
 	public void loginSuccess(string userID){
 		H.print("---------------loginSuccess(string userID)");
 	}
